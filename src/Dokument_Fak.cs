@@ -2,9 +2,8 @@ using Soneta.Business;
 using Soneta.CRM;
 using Soneta.Core;
 using Soneta.Handel;
-using Soneta.Ksiega;
 using System.Xml.Serialization;
-using static GarlalinDokExportServices.GarlalinDokExportServices;
+using static EnovaDoKspXml.GarlalinDokExportServices;
 
 namespace EnovaDoKspXml
 {

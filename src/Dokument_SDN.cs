@@ -1,10 +1,7 @@
 using Soneta.Core;
-using Soneta.Ksiega;
 using System.Xml.Serialization;
 using Soneta.Handel;
-using Soneta.Handel.KonfiguracjaModule;
 using Soneta.CRM;
-using Soneta.Core.CoreModule;
 
 namespace EnovaDoKspXml
 {
@@ -39,7 +36,7 @@ namespace EnovaDoKspXml
             nag.Data_vat = dokew.DataOperacji;
             netto = new Netto();
             vat = new Vat();           
-            StawkiDokuemntuEwidencji(dokew, parametry, true, true, GarlalinDokExportServices.GarlalinDokExportServices.RodzajEwidencji.sprz);
+            StawkiDokuemntuEwidencji(dokew, parametry, true, true, GarlalinDokExportServices.RodzajEwidencji.sprz);
         }
     }
 }

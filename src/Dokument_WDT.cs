@@ -1,7 +1,6 @@
-using GarlalinDokExportServices;
 using Soneta.Core;
 using System.Xml.Serialization;
-using static GarlalinDokExportServices.GarlalinDokExportServices;
+using static EnovaDoKspXml.GarlalinDokExportServices;
 namespace EnovaDoKspXml
 {
     public class Dokument_WDT : Dokumenty, IDokumentNetto

@@ -1,9 +1,8 @@
-using GarlalinDokExportServices;
 using Soneta.Business;
 using Soneta.Core;
 using Soneta.Handel;
 using System.Xml.Serialization;
-using static GarlalinDokExportServices.GarlalinDokExportServices;
+using static EnovaDoKspXml.GarlalinDokExportServices;
 
 namespace EnovaDoKspXml
 {

@@ -3,7 +3,7 @@ using Soneta.Core;
 using Soneta.EwidencjaVat;
 using Soneta.Handel;
 using System.Xml.Serialization;
-using static GarlalinDokExportServices.GarlalinDokExportServices;
+using static EnovaDoKspXml.GarlalinDokExportServices;
 
 namespace EnovaDoKspXml
 {

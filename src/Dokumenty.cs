@@ -1,4 +1,3 @@
-using GarlalinDokExportServices;
 using Soneta.Business;
 using Soneta.Core;
 using Soneta.CRM;
@@ -9,7 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using static GarlalinDokExportServices.GarlalinDokExportServices;
+using static EnovaDoKspXml.GarlalinDokExportServices;
 
 namespace EnovaDoKspXml
 {

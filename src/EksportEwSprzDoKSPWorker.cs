@@ -1,9 +1,12 @@
 using Soneta.Business;
 using Soneta.Business.Licence;
 using Soneta.Business.UI;
+using Soneta.Core;
 using Soneta.Types;
 using System;
 using System.IO;
+
+[assembly: Worker(typeof(EnovaDoKspXml.EksportEwSprzDoKSPWorker), typeof(DokEwidencja))]
 
 namespace EnovaDoKspXml
 {

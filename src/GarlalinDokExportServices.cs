@@ -112,10 +112,10 @@ namespace EnovaDoKspXml
             {
                 read_zap(session, ref eksport, rodzaj, Zakres);
             }
-            // The file name is built by concatenation, so a trailing backslash is ensured first.
-            if (!path.Last().Equals('\\'))
+            // The file name is built by concatenation, so a trailing separator is ensured first.
+            if (!path.Last().Equals(Path.DirectorySeparatorChar))
             {
-                path += "\\";
+                path += Path.DirectorySeparatorChar;
             }
             //zapis xml
             string filepath = path + "eksport_" + rodzaj.ToString() + "_" + Zakres.ToString() + ".xml";
