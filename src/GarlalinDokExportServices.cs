@@ -147,6 +147,12 @@ namespace EnovaDoKspXml
             txt_exp = txt_exp.Replace("<lta:dokumenty_Sdn>", "");
             txt_exp = txt_exp.Replace("<lta:dokumenty_Sdn />", "");
             txt_exp = txt_exp.Replace("</lta:dokumenty_Sdn>", "");
+            txt_exp = txt_exp.Replace("<lta:dokumenty_ZAKF>", "");
+            txt_exp = txt_exp.Replace("<lta:dokumenty_ZAKF />", "");
+            txt_exp = txt_exp.Replace("</lta:dokumenty_ZAKF>", "");
+            txt_exp = txt_exp.Replace("<lta:dokumenty_ZAKR>", "");
+            txt_exp = txt_exp.Replace("<lta:dokumenty_ZAKR />", "");
+            txt_exp = txt_exp.Replace("</lta:dokumenty_ZAKR>", "");
             // These three replacements include a leading space, so they only match where the
             // serializer indented the tag with a space before it.
             txt_exp = txt_exp.Replace(" </lta:dokuemnty_KPKW>", "");
