@@ -21,7 +21,7 @@ namespace EnovaDoKspXml.Testy
             ustaw?.Invoke(serwis.paramery);
             string folder = Directory.CreateTempSubdirectory().FullName;
             serwis.DokExport(rodzaj, folder, Dane.Styczen);
-            return XDocument.Load(Directory.GetFiles(folder).Single()).Root;
+            return XDocument.Load(Directory.GetFiles(folder).Single(), LoadOptions.SetBaseUri).Root;
         }
 
         internal static XElement Eksportuj(Session sesja, Action<Parametry_importu> ustaw = null) => Eksportuj(sesja, out _, ustaw);
