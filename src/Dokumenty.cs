@@ -315,7 +315,8 @@ namespace EnovaDoKspXml
                     netto.wartosc = netto.wartosc + p.WartoscCy.Value;
                 }
             }
-            // Runs even when jestem is null, and would then throw.
+            // As above, only a document with netto and vat lists has rates to split.
+            if (jestem != null)
             foreach (Kwota netto in jestem.netto.kwoty)
             {
                 // Exempt, not-subject and "OO" rates, and a bare "-", get no VAT entry, so vat can

@@ -477,7 +477,7 @@ namespace EnovaDoKspXml
                 paramery = null;
                 try
                 {
-                    using (var myFileStream = new FileStream(path_blank + "Ustawienia_eksportu.xml", FileMode.Open))
+                    using (var myFileStream = new FileStream(path_blank + "Ustawienia_eksportu.xml", FileMode.Open, FileAccess.Read))
                     {
                         XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
                         ns.Add("lta", "http://www.teltabex.com.pl/");

@@ -158,7 +158,7 @@ namespace EnovaDoKspXml.Testy
         }
 
         [Fact]
-        public void Bez_pliku_ustawien_lub_z_nieczytelnym_serwis_nie_powstaje()
+        public void Bez_pliku_ustawien_lub_z_nieczytelnym_serwis_nie_powstaje_a_z_plikiem_tylko_do_odczytu_powstaje()
         {
             string folder = Directory.CreateTempSubdirectory().FullName + Path.DirectorySeparatorChar;
             var cx = new Context(sesja);
@@ -168,6 +168,10 @@ namespace EnovaDoKspXml.Testy
 
             File.WriteAllText(folder + "Ustawienia_eksportu.xml", "<inne/>");
             Assert.ThrowsAny<InvalidOperationException>(() => new GarlalinDokExportServices(cx, folder, sesja));
+
+            File.Copy(AppContext.BaseDirectory + "Ustawienia_eksportu.xml", folder + "Ustawienia_eksportu.xml", true);
+            File.SetAttributes(folder + "Ustawienia_eksportu.xml", FileAttributes.ReadOnly);
+            Assert.NotNull(new GarlalinDokExportServices(cx, folder, sesja).paramery);
         }
     }
 }
