@@ -59,7 +59,7 @@ namespace EnovaDoKspXml.Przyklad
             faktura.Ewidencja = Dane.Wpis(sesja, "SPRZ", Dane.Podmiot(RodzajPodmiotu.Krajowy),
                 Dane.Element("23%", 1000m, 230m), Dane.Element("8%", 100m, 8m, RodzajSprzedazyVAT.Uslugi));
             faktura.Ewidencja.Dokument = faktura;
-            faktura.Ewidencja.Platnosci.Add(new Platnosc { Termin = new Date(2024, 1, 24), TerminDni = 14 });
+            faktura.Ewidencja.Platnosci.Add(new Platnosc { Termin = new Date(2024, 1, 24) });
             KasaModule.GetInstance(sesja).RozliczeniaSP.Add(new RozliczenieSP
             {
                 Data = new Date(2024, 1, 15), KwotaZaplaty = new Currency(1338m), Dokument = faktura,

@@ -61,14 +61,8 @@ namespace EnovaDoKspXml
             View p = dok.Platnosci.CreateView();
             if (p.Count > 0)
             {
-                // The header due date is always taken from the first payment. The shortest term in
-                // days is worked out across all payments, but it is never written anywhere.
-                Int32 termin_najwczesniejszy = ((Platnosc)p[0]).TerminDni;
+                // The header due date is always taken from the first payment.
                 nag.Termin = ((Platnosc)p[0]).Termin;
-                if (p.Count > 1)
-                {
-                    foreach (Platnosc pl in p) { if (termin_najwczesniejszy > pl.TerminDni) { termin_najwczesniejszy = pl.TerminDni; } }
-                }
             }
             id = new Id(dok.Guid);
         }
@@ -84,22 +78,15 @@ namespace EnovaDoKspXml
             {
                 nag = new GarlalinNaglowek(dokew.DataDokumentu, dokew.DataOperacji, dokew.NumerDokumentu, dokew.Opis, numer_korygowanego(dokew), dokew);
                 View p = dokew.Platnosci.CreateView();
-                var wartosc = dokew.Wartosc.Value;
                 wartosc_uslugi = 0; wartosc_towary = 0;
                 // Only the art. 42 procedure with symbol "FP" turns on the fiscal flag.
                 foreach (RelProceduraVAT prc in dokew.ProceduryVAT.Where(pr => pr.Procedura.Typ == TypProceduryVAT.Art42Ex))
                 {
                     if (prc.Procedura.Symbol.Equals("FP")) { Fisk = "T"; }
                 }
-                Int32 termin_najwczesniejszy = 0;
                 if (p.Count > 0)
                 {
-                    termin_najwczesniejszy = ((Platnosc)p[0]).TerminDni;
                     nag.Termin = ((Platnosc)p[0]).Termin;
-                    if (p.Count > 1)
-                    {
-                        foreach (Platnosc pl in p) { if (termin_najwczesniejszy > pl.TerminDni) { termin_najwczesniejszy = pl.TerminDni; } }
-                    }
                 }
                 // The type is checked by its simple name, so a subclass of DokumentHandlowy falls
                 // through to the register entry's own Guid.
@@ -157,7 +144,6 @@ namespace EnovaDoKspXml
                 // Any unknown setting uses the settlement date of the VAT header. The cast throws
                 // if pozvat is not a NagEwidencjiVATAkcyzy.
                 default:
-                    var dataRozliczenia = ((NagEwidencjiVATAkcyzy)pozvat).DataRozliczenia;
                     nag.Data_vat = ((NagEwidencjiVATAkcyzy)pozvat).DataRozliczenia;                  
           
                     break;
@@ -187,8 +173,6 @@ namespace EnovaDoKspXml
                 default:                   
                     if (dokew.GetType().FullName == "Soneta.EwidencjaVat.FWUENabyciaNależnyEwidencja")
                     {
-                        var fwue = (FWUENabyciaNależnyEwidencja)dokew;
-                        var dataRozliczenia = fwue.VAT_DataRozliczenia;
                         nag.Data_vat = dokew.DataOperacji;
                     }
                     else

@@ -134,8 +134,10 @@ namespace Soneta.Core
 
 namespace Soneta.EwidencjaVat
 {
+    /// <summary>
+    /// The entry type that ustal_date_vat_ewidencji names by its full name.
+    /// </summary>
     public class FWUENabyciaNależnyEwidencja : Core.DokEwidencji
     {
-        public Date VAT_DataRozliczenia { get; set; }
     }
 }

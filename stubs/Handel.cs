@@ -94,7 +94,6 @@ namespace Soneta.Kasa
     public class Platnosc
     {
         public Date Termin { get; set; }
-        public int TerminDni { get; set; }
         public string NumerDokumentu { get; set; }
     }
 }

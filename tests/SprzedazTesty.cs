@@ -104,8 +104,8 @@ namespace EnovaDoKspXml.Testy
         {
             var wpis = Wpis(sesja, "SPRZ", Podmiot(RodzajPodmiotu.Krajowy), Element("23%", 100m, 23m));
             ((NagEwidencjiVATAkcyzy)wpis.NagEwidencjiVATAkcyzy.Cast<object>().Single()).DefinicjaPowstaniaObowiazku.PowstanieObowiazku.Zasada = ZasadaRozliczaniaVAT.Kasowa;
-            wpis.Platnosci.Add(new Soneta.Kasa.Platnosc { Termin = new Date(2024, 2, 9), TerminDni = 30 });
-            wpis.Platnosci.Add(new Soneta.Kasa.Platnosc { Termin = new Date(2024, 1, 17), TerminDni = 7 });
+            wpis.Platnosci.Add(new Soneta.Kasa.Platnosc { Termin = new Date(2024, 2, 9) });
+            wpis.Platnosci.Add(new Soneta.Kasa.Platnosc { Termin = new Date(2024, 1, 17) });
             wpis.ProceduryVAT.Add(new RelProceduraVAT { Procedura = new ProceduraVAT { Typ = TypProceduryVAT.Art42Ex, Symbol = "FP" } });
             var korekta = Wpis(sesja, "SPRZ", Podmiot(RodzajPodmiotu.Krajowy), Element("23%", -100m, -23m));
             korekta.NadrzednyTypRelacji = TypRelacjiDokumentuEwidencji.Korygujacy;
