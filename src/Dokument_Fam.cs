@@ -50,7 +50,7 @@ namespace EnovaDoKspXml
                 {
                     // The rate comes from the goods definition, not the item's own rate, and "-"
                     // is kept as it is, unlike jaka_stawka.
-                    string ptu = pos.Towar.DefinicjaStawki.ToString().Replace("%", "").ToString();
+                    string ptu = pos.Towar.DefinicjaStawki.ToString().Replace("%", "");
                     Kwota k = kwota.Find(p => (p.ptu.Equals(ptu)));
                     if (k == null)
                     {

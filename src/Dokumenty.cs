@@ -218,23 +218,23 @@ namespace EnovaDoKspXml
                     // The settlement month is taken from the last header processed, e.g.
                     // 2023-03-15 gives "202303".
                     nag.Rmc = nag.Data_vat.ToString("yyyyMM");
-                    foreach (ElemEwidencjiVAT elem in pozvat.Elementy)
+                    foreach (ElemEwidencjiVATAkcyzy elem in pozvat.Elementy)
                     {
                         string stawka;
                         Kwota wart_netto = new Kwota();
                         Kwota wart_vat = new Kwota();
-                        wart_netto.wartosc = ((ElemEwidencjiVATAkcyzy)elem).Netto.Value;
+                        wart_netto.wartosc = elem.Netto.Value;
                         // The goods and services totals count every element, including the ones
                         // the flags below leave out of the rate lists.
-                        if (((ElemEwidencjiVATAkcyzy)elem).RodzajSprzedazy == RodzajSprzedazyVAT.Towary) { wartosc_towary += wart_netto.wartosc; }
-                        if (((ElemEwidencjiVATAkcyzy)elem).RodzajSprzedazy == RodzajSprzedazyVAT.Uslugi) { wartosc_uslugi += wart_netto.wartosc; }
+                        if (elem.RodzajSprzedazy == RodzajSprzedazyVAT.Towary) { wartosc_towary += wart_netto.wartosc; }
+                        if (elem.RodzajSprzedazy == RodzajSprzedazyVAT.Uslugi) { wartosc_uslugi += wart_netto.wartosc; }
                         // A goods element is listed only if wykazac_towary is set, and a services
                         // element only if wykazac_uslugi is set. Other kinds of sale are always
                         // listed.
-                        if ((((ElemEwidencjiVATAkcyzy)elem).RodzajSprzedazy != RodzajSprzedazyVAT.Towary || wykazac_towary) &&
-                           (((ElemEwidencjiVATAkcyzy)elem).RodzajSprzedazy != RodzajSprzedazyVAT.Uslugi || wykazac_uslugi))
+                        if ((elem.RodzajSprzedazy != RodzajSprzedazyVAT.Towary || wykazac_towary) &&
+                           (elem.RodzajSprzedazy != RodzajSprzedazyVAT.Uslugi || wykazac_uslugi))
                         {
-                            wart_vat.wartosc = ((ElemEwidencjiVATAkcyzy)elem).VAT.Value;
+                            wart_vat.wartosc = elem.VAT.Value;
                             stawka = jaka_stawka(elem.DefinicjaStawki.ToString());
                             wart_netto.ptu = stawka;
                             wart_vat.ptu = stawka;

@@ -14,7 +14,7 @@ namespace EnovaDoKspXml
                 // An unset or empty path falls back to the user's Documents folder.
                 if (string.IsNullOrEmpty(_path))
                 {
-                    return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments).ToString();
+                    return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
                 }
                 else
                 {
